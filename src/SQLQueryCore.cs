@@ -225,8 +225,7 @@ namespace IWebClient
 					wsinputSecure.UserId = username;
 					wsinputSecure.StrQuery = sql;
 
-					wsSecure.fsPublic_SQLUMA(wsinputSecure);  // Web Service query
-					IWebClient.IWebSqlServiceSecure.QryResult oTemp  = wsSecure.fsPublic_SQLUMA(wsinputSecure);
+					IWebClient.IWebSqlServiceSecure.QryResult oTemp  = wsSecure.fsPublic_SQLUMA(wsinputSecure);  // Web Service query
 					xmlData = new IWebXMLdata(oTemp.StrXML);
 				}
 				else
@@ -237,7 +236,6 @@ namespace IWebClient
 
 					Debugger.Log(1, "iwebclient", "\nService URL: " + wsApp.Url);
 					Debugger.Log(1, "iwebclient", "\nStrQuery = " + sql);
-					wsApp.DataAccessByAppID(wsinputApp);
 					IWebClient.IWebSqlServiceForApps.QryResult oTempResult = wsApp.DataAccessByAppID(wsinputApp);
 					xmlData = new IWebXMLdata(oTempResult.StrXML);
 				}

@@ -132,6 +132,8 @@ namespace IWebClient
 			// we also do a check here in case the installer failed to create the config file
 			// and for syncronizing the xml file on first run
 			string MyPath = Settings.Default.InstallPath + "\\servers.xml";
+			// outFile is always written anew, from the installed file or else the embedded one
+			File.Delete(outFile);
 			if (debugging) MessageBox.Show("going to copy... " + MyPath + " to " + outFile);
 			
 			// When the installed file exists, it always overwrites outFile, even when outFile is

@@ -166,6 +166,10 @@ namespace IWebClient.IWebSqlServiceForApps {
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    public delegate void DataAccessByAppIDCompletedEventHandler(object sender, DataAccessByAppIDCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public class DataAccessByAppIDCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {

@@ -83,6 +83,10 @@ namespace IWebClient.IWebSqlServiceSecure {
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    public delegate void fsPublic_SQLUMACompletedEventHandler(object sender, fsPublic_SQLUMACompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public class fsPublic_SQLUMACompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
