@@ -164,7 +164,7 @@ namespace IWebClient.StandIn
 
         /// <summary>
         /// The rows of the query as ROWSET/ROW/column elements, values as raw text; no rows or an
-        /// SQL error give an error document.
+        /// SQL error or a text SQLite will not run give an error document.
         /// </summary>
         private string RunQuery(string sql)
         {
@@ -191,7 +191,7 @@ namespace IWebClient.StandIn
                     }
                 }
             }
-            catch (SqliteException ex)
+            catch (Exception ex) when (ex is SqliteException || ex is ArgumentException)
             {
                 return ErrorDocument(ex.Message);
             }
