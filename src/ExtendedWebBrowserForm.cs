@@ -2,10 +2,11 @@
  * Hosts a browser control in its own window, follows its page loads and turns every request for a
  * new window into another instance of this form. New-window requests arrive in the StartNewWindow
  * handler. That handler either cancels the request and builds a form from the URL in the clicked
- * element's markup, or builds a form from the requested URL and hands that form's browser back to
- * the request. Both of those constructors copy the current cookie across, pump messages until the
- * page finishes loading, and then show the window. Navigated resizes the window once from width=
- * and height= in the address, and the load handlers keep the title in line with the page.
+ * element's markup, or builds a form on a blank page and hands that form's browser back to the
+ * request, which then loads the requested URL into it. Both of those constructors copy the current
+ * cookie across, pump messages until the page finishes loading, and then show the window.
+ * Navigated resizes the window once from width= and height= in the address, and the load handlers
+ * keep the title in line with the page.
  */
 using System;
 using System.ComponentModel;
@@ -111,13 +112,14 @@ namespace IWebClient
                 // The blank page is loaded first so that a document exists before the real address
                 // is set.
                 extendedWebBrowser1.Url = new Uri("about:blank");
+                while (extendedWebBrowser1.ReadyState != WebBrowserReadyState.Complete)
+                { Application.DoEvents(); }
                 Debugger.Log(1, "ExtendedWebBrowser", "\nExtendedWebBrowser: starting to load " + url);
 
-                extendedWebBrowser1.Url = new Uri(url2);
                 var doc = extendedWebBrowser1.Document;
-                // The cookie goes onto whatever document the control holds at this moment, before
-                // the wait below.
+                // The cookie goes onto the blank page, before the real address is set.
                 doc.Cookie = cookie;
+                extendedWebBrowser1.Url = new Uri(url2);
 
                 // Pumps the message queue until the page has fully loaded, so this constructor
                 // returns only afterwards and other window messages are handled in the meantime.
@@ -139,6 +141,8 @@ namespace IWebClient
             {
                 extendedWebBrowser1.ScriptErrorsSuppressed = true;
                 extendedWebBrowser1.Url = new Uri("about:blank");
+                while (extendedWebBrowser1.ReadyState != WebBrowserReadyState.Complete)
+                { Application.DoEvents(); }
 
                 extendedWebBrowser1.Document.Cookie = pParent.Document.Cookie;
                 extendedWebBrowser1.Url = new Uri(url);
@@ -276,12 +280,12 @@ namespace IWebClient
                 }
                 else
                 {
-                    // With no URL in the markup, the requested address is loaded in a new form.
-                    // Its browser's Application object is returned through AutomationObject so the
-                    // pending window request is attached to that browser. Script errors are turned
-                    // back on for it.
-                    Uri newUrl = e.Url;
-                    ExtendedWebBrowserForm newForm = new ExtendedWebBrowserForm(newUrl.AbsoluteUri, extendedWebBrowser1);
+                    // With no URL in the markup, a new form opens on a blank page with this
+                    // document's cookie. Its browser's Application object is returned through
+                    // AutomationObject so the pending window request, post data included, loads
+                    // the requested address into that browser once. Script errors are turned back
+                    // on for it.
+                    ExtendedWebBrowserForm newForm = new ExtendedWebBrowserForm("about:blank", extendedWebBrowser1);
                     IExtendedWebBrowserForm newFormInterface = newForm;
                     ExtendedWebBrowser newBrowser = newFormInterface.ExtendedWebBrowserControl();
                     newBrowser.ScriptErrorsSuppressed = false;

@@ -46,7 +46,7 @@ namespace IWebClient
 					string msg;
 					try
 					{
-						msg = xmlDoc.ChildNodes[1].FirstChild.FirstChild.Value;
+						msg = baseNode.FirstChild.FirstChild.Value;
 						if (msg.ToLower().Contains("no rows") || msg.ToLower().Contains("no data"))
 						{
 							msg = "Warning returned from web service: " + "Query returned no data";

@@ -287,21 +287,24 @@ namespace IWebClient
                 _originalParentOwner = _owner;
             }
 
-            if (_modal)
+            if (_eAuth != null)
             {
-                _eAuth._Owner = _originalParentOwner;
-            }
-            else
-            {
-                _eAuth._Owner = null;
-            }
+                if (_modal)
+                {
+                    _eAuth._Owner = _originalParentOwner;
+                }
+                else
+                {
+                    _eAuth._Owner = null;
+                }
 
-            if (_owner != null)
-            {
-                _eAuth._Owner = _owner;
-            }
+                if (_owner != null)
+                {
+                    _eAuth._Owner = _owner;
+                }
 
-            _eAuth._Modal = _modal;
+                _eAuth._Modal = _modal;
+            }
 
             if (_navigating == false)
             {
@@ -327,6 +330,10 @@ namespace IWebClient
                 catch( Exception e)
                 {
                     throw e;
+                }
+                finally
+                {
+                    _navigating = false;
                 }
             }
         }

@@ -100,11 +100,10 @@ namespace IWebClient
 						thisVersionNode = (System.Xml.XmlNode)_internalXMLDoc.DocumentElement.SelectSingleNode("Versions/ThisVersion");
 						string internalVersion = thisVersionNode.Attributes["version"].Value;
 
-						// Versions are compared as text, not numbers: "10" sorts before "2", so
-						// user version 10 counts as behind 2 and is overwritten. Only a lower user
-						// version triggers replacement; an equal or higher one keeps the user's
-						// edits.
-						if (String.Compare(userVersion, internalVersion) < 0)
+						// Versions are compared part by part as numbers, so user version 10 is ahead
+						// of 2; ".0" lets Version read a lone number. Only a lower user version
+						// triggers replacement; an equal or higher one keeps the user's edits.
+						if (new Version(userVersion + ".0") < new Version(internalVersion + ".0"))
 						{
 							// if the user file is "behind" the version 
 							// embedded here in this resource, overwrite the file

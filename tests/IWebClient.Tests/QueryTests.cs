@@ -101,6 +101,7 @@ namespace IWebClient.Tests
 
         [Theory]
         [InlineData("<?xml version=\"1.0\"?><ERROR><MESSAGE>Query returned no rows</MESSAGE></ERROR>", "Warning returned from web service: Query returned no data")]
+        [InlineData("<ERROR><MESSAGE>Query returned no rows</MESSAGE></ERROR>", "Warning returned from web service: Query returned no data")]
         [InlineData("<?xml version=\"1.0\"?><ERROR><MESSAGE>table locked</MESSAGE></ERROR>", "Error returned from web service: table locked")]
         [InlineData("<?xml version=\"1.0\"?><ERROR></ERROR>", "Error returned from web service: ")]
         [InlineData("<ROWSET><ROW>", "Error parsing XML from web service: ")]
@@ -111,10 +112,12 @@ namespace IWebClient.Tests
             Assert.StartsWith(messageStart, ex.Message);
         }
 
-        [Fact]
-        public void UpToDateUserFileKeepsItsEdits()
+        [Theory]
+        [InlineData("4.1")]
+        [InlineData("10")]
+        public void UpToDateUserFileKeepsItsEdits(string userVersion)
         {
-            File.WriteAllText(UserFile, File.ReadAllText(UserFile).Replace("/training/ws/", "/edited/ws/"));
+            File.WriteAllText(UserFile, File.ReadAllText(UserFile).Replace("/training/ws/", "/edited/ws/").Replace("version=\"4.1\"", "version=\"" + userVersion + "\""));
 
             XmlLib xml = new XmlLib();
 

@@ -66,9 +66,14 @@ namespace IWebClient.Tests
             WebApp app = new WebApp(new EAuthLogin(), "http://localhost:" + port + "/");
             try
             {
-                Assert.Single(Application.OpenForms.OfType<ExtendedWebBrowserForm>(), f => f.Visible);
+                ExtendedWebBrowserForm form = Application.OpenForms.OfType<ExtendedWebBrowserForm>().Single(f => f.Visible);
                 Assert.Contains("javaplugin.jre.params=-Xmx32m", File.ReadAllLines(Path.Combine(home, ".jinit", "properties13122")));
                 Assert.True(File.Exists(Path.Combine(home, ".jinit", "iwebclient.txt")));
+
+                // a second navigation shows the hidden window again
+                form.Hide();
+                app.Navigate("http://localhost:" + port + "/training/");
+                Assert.True(form.Visible);
             }
             finally
             {
