@@ -116,9 +116,8 @@ namespace IWebClient
                 { Application.DoEvents(); }
                 Debugger.Log(1, "ExtendedWebBrowser", "\nExtendedWebBrowser: starting to load " + url);
 
-                var doc = extendedWebBrowser1.Document;
                 // The cookie goes onto the blank page, before the real address is set.
-                doc.Cookie = cookie;
+                extendedWebBrowser1.Document.Cookie = cookie;
                 extendedWebBrowser1.Url = new Uri(url2);
 
                 // Pumps the message queue until the page has fully loaded, so this constructor

@@ -109,7 +109,7 @@ namespace IWebClient
 				{
 					// A column element with no text, or an index past the row's columns, throws
 					// and adds null, so the list always has one entry per row.
-					colValues.Add((string)xRow.ChildNodes[ColumnIndex].FirstChild.Value);
+					colValues.Add(xRow.ChildNodes[ColumnIndex].FirstChild.Value);
 				}
 				catch (Exception)
 				{

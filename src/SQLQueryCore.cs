@@ -147,15 +147,13 @@ namespace IWebClient
 				string setting = xml.GetSetting("RetryAttempts");
 				if (setting != null)
 				{
-					int num = Convert.ToInt16(setting);
-					retryAttempts = num;
+					retryAttempts = Convert.ToInt16(setting);
 				}
 
 				setting = xml.GetSetting("RetryWaitMilliseconds");
 				if (setting != null)
 				{
-					int num = Convert.ToInt16(setting);
-					retryWaitMilliseconds = num;
+					retryWaitMilliseconds = Convert.ToInt16(setting);
 				}
 			}
 			catch

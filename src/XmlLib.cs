@@ -86,7 +86,7 @@ namespace IWebClient
 
 				try
 				{
-					System.Xml.XmlNode thisVersionNode = (System.Xml.XmlNode)userDoc.DocumentElement.SelectSingleNode("Versions/ThisVersion");
+					System.Xml.XmlNode thisVersionNode = userDoc.DocumentElement.SelectSingleNode("Versions/ThisVersion");
 					userDoc = null;
 					// A user file without Versions/ThisVersion counts as outdated and is replaced.
 					if (thisVersionNode == null)
@@ -97,7 +97,7 @@ namespace IWebClient
 					{
 						string userVersion = thisVersionNode.Attributes["version"].Value;
 
-						thisVersionNode = (System.Xml.XmlNode)_internalXMLDoc.DocumentElement.SelectSingleNode("Versions/ThisVersion");
+						thisVersionNode = _internalXMLDoc.DocumentElement.SelectSingleNode("Versions/ThisVersion");
 						string internalVersion = thisVersionNode.Attributes["version"].Value;
 
 						// Versions are compared part by part as numbers, so user version 10 is ahead
@@ -198,7 +198,6 @@ namespace IWebClient
 
 					parentnode = this.GetParentNode("/Servers");
 
-					bool flag;
 					// The first Server whose default attribute converts to true wins. A Server
 					// with no default attribute, or with a value other than true or false, throws,
 					// and the getter returns null.
@@ -206,8 +205,7 @@ namespace IWebClient
 					{
 						if (node.Name == "Server")
 						{
-							flag = Convert.ToBoolean(node.Attributes["default"].Value);
-							if (flag)
+							if (Convert.ToBoolean(node.Attributes["default"].Value))
 							{
 								defEnv = node.Attributes["name"].Value;
 								break;
@@ -245,7 +243,7 @@ namespace IWebClient
 				{
 					if (node.Name == "Server")
 					{
-						envName = node.Attributes["name"].Value.ToString();
+						envName = node.Attributes["name"].Value;
 						if (envName == name)
 						{
 							node.Attributes["default"].Value = "true";
@@ -335,7 +333,7 @@ namespace IWebClient
 			string retval = "";
 			try
 			{
-				System.Xml.XmlNode thisVersionNode = (System.Xml.XmlNode)_internalXMLDoc.DocumentElement.SelectSingleNode("Versions/ThisVersion");
+				System.Xml.XmlNode thisVersionNode = _internalXMLDoc.DocumentElement.SelectSingleNode("Versions/ThisVersion");
 				retval = thisVersionNode.Attributes["version"].Value;
 			}
 			catch (Exception)
@@ -365,22 +363,22 @@ namespace IWebClient
 				{
 					if (node.Name == "Server")
 					{
-						envname = Convert.ToString(node.Attributes["name"].Value);
+						envname = node.Attributes["name"].Value;
 						envs.Add(envname);
 
 						// No break, so when several Servers are marked default, the last one
 						// becomes defaultEnv. A Server missing name or default throws, and the
 						// method returns null instead of a partial dictionary.
-						if (Convert.ToBoolean(Convert.ToString(node.Attributes["default"].Value)))
+						if (Convert.ToBoolean(node.Attributes["default"].Value))
 						{
 							// this is the default environment
 							isDefaultEnv = true;
-							defaultEnv = Convert.ToString(node.Attributes["name"].Value);
+							defaultEnv = node.Attributes["name"].Value;
 						}
 
 						if (envname.ToLower() == "production")
 						{
-							productionURL = Convert.ToString(node.Attributes["url"].Value);
+							productionURL = node.Attributes["url"].Value;
 						}
 					}
 
@@ -416,13 +414,11 @@ namespace IWebClient
 
 		internal string GetAttribute(string attributeName)
 		{
-			bool flag = false;
 			string retval = null;
 
 			try
 			{
 				System.Xml.XmlNode parentnode = this.GetParentNode("/Servers");
-				bool val;
 				foreach (System.Xml.XmlNode node in parentnode.ChildNodes)
 				{
 					if (node.Name == "Server")
@@ -430,10 +426,8 @@ namespace IWebClient
 						// The loop does not stop at a match, so with several defaults the last
 						// one's attribute is returned. A missing attribute on it yields null
 						// through the catch.
-						val = Convert.ToBoolean(node.Attributes["default"].Value);
-						if (val == true)
+						if (Convert.ToBoolean(node.Attributes["default"].Value))
 						{
-							flag = true;
 							retval = node.Attributes[attributeName].Value;
 						}
 					}
@@ -462,7 +456,7 @@ namespace IWebClient
 				{
 					if (node.Name == "Server")
 					{
-						val = Convert.ToString(node.Attributes["name"].Value);
+						val = node.Attributes["name"].Value;
 						// Environment names match case-insensitively and the first match wins.
 						// Null means no match or no such attribute.
 						if (val.ToLower() == envName.ToLower())
@@ -504,7 +498,7 @@ namespace IWebClient
 				{
 					if (node.Name == "Server")
 					{
-						val = Convert.ToString(node.Attributes["name"].Value);
+						val = node.Attributes["name"].Value;
 						if (val.ToLower() == envName.ToLower())
 						{
 							flag = true;
