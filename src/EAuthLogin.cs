@@ -95,7 +95,7 @@ namespace IWebClient
         /// _Owner and _Modal, set by WebApp just before, give it its owner and keep that owner
         /// disabled until it closes.
         /// </summary>
-        internal IExtendedWebBrowserForm broswerForm()
+        internal IExtendedWebBrowserForm browserForm()
         {
             if (_browserForm == null || _browserForm.IsDisposed)
             {

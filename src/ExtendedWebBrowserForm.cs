@@ -106,8 +106,8 @@ namespace IWebClient
         {
             InitializeComponent();
             Debugger.Log(1, "ExtendedWebBrowser", "\nExtendedWebBrowser: " + url);
-            string url2 = GetUrlFromTag(url);
-            if (url2.Trim() != "")
+            string tagUrl = GetUrlFromTag(url);
+            if (tagUrl.Trim() != "")
             {
                 // The blank page is loaded first so that a document exists before the real address
                 // is set.
@@ -118,7 +118,7 @@ namespace IWebClient
 
                 // The cookie goes onto the blank page, before the real address is set.
                 extendedWebBrowser1.Document.Cookie = cookie;
-                extendedWebBrowser1.Url = new Uri(url2);
+                extendedWebBrowser1.Url = new Uri(tagUrl);
 
                 // Pumps the message queue until the page has fully loaded, so this constructor
                 // returns only afterwards and other window messages are handled in the meantime.

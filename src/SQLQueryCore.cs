@@ -223,8 +223,8 @@ namespace IWebClient
 					wsinputSecure.UserId = username;
 					wsinputSecure.StrQuery = sql;
 
-					IWebClient.IWebSqlServiceSecure.QryResult oTemp  = wsSecure.fsPublic_SQLUMA(wsinputSecure);  // Web Service query
-					xmlData = new IWebXMLdata(oTemp.StrXML);
+					IWebClient.IWebSqlServiceSecure.QryResult queryResult  = wsSecure.fsPublic_SQLUMA(wsinputSecure);  // Web Service query
+					xmlData = new IWebXMLdata(queryResult.StrXML);
 				}
 				else
 				{
@@ -234,8 +234,8 @@ namespace IWebClient
 
 					Debugger.Log(1, "iwebclient", "\nService URL: " + wsApp.Url);
 					Debugger.Log(1, "iwebclient", "\nStrQuery = " + sql);
-					IWebClient.IWebSqlServiceForApps.QryResult oTempResult = wsApp.DataAccessByAppID(wsinputApp);
-					xmlData = new IWebXMLdata(oTempResult.StrXML);
+					IWebClient.IWebSqlServiceForApps.QryResult queryResult = wsApp.DataAccessByAppID(wsinputApp);
+					xmlData = new IWebXMLdata(queryResult.StrXML);
 				}
 			}
 			catch (Exception ex)

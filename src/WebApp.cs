@@ -316,7 +316,7 @@ namespace IWebClient
                     {
                         if (_eAuth != null)
                         {
-                            _browser = _eAuth.broswerForm();
+                            _browser = _eAuth.browserForm();
                         }
                         else
                         {

@@ -451,15 +451,15 @@ namespace IWebClient
 			try
 			{
 				System.Xml.XmlNode parentnode = this.GetParentNode("/Servers");
-				string val;
+				string serverName;
 				foreach (System.Xml.XmlNode node in parentnode.ChildNodes)
 				{
 					if (node.Name == "Server")
 					{
-						val = node.Attributes["name"].Value;
+						serverName = node.Attributes["name"].Value;
 						// Environment names match case-insensitively and the first match wins.
 						// Null means no match or no such attribute.
-						if (val.ToLower() == envName.ToLower())
+						if (serverName.ToLower() == envName.ToLower())
 						{
 							retval = node.Attributes[attributeName].Value;
 							break;
@@ -478,7 +478,7 @@ namespace IWebClient
 
 		internal void SetAttribute(string attributeName, string envName, string newValue)
 		{
-			bool flag = false;
+			bool found = false;
 
 			try
 			{
@@ -493,15 +493,15 @@ namespace IWebClient
 					parentnode = this.GetParentNode("/Servers", out _userXMLDoc);
 				}
 
-				string val;
+				string serverName;
 				foreach (System.Xml.XmlNode node in parentnode.ChildNodes)
 				{
 					if (node.Name == "Server")
 					{
-						val = node.Attributes["name"].Value;
-						if (val.ToLower() == envName.ToLower())
+						serverName = node.Attributes["name"].Value;
+						if (serverName.ToLower() == envName.ToLower())
 						{
-							flag = true;
+							found = true;
 							node.Attributes[attributeName].Value = newValue;
 							break;
 						}
@@ -511,7 +511,7 @@ namespace IWebClient
 				// When no environment matches, nothing is changed or saved and no error is raised.
 				// A matching Server that lacks the attribute throws, because attributes are only
 				// updated, never added.
-				if (flag)	// if found a matching environment to update attribute
+				if (found)	// if found a matching environment to update attribute
 				{
 					// save the changes
 					try
