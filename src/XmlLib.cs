@@ -166,7 +166,7 @@ namespace IWebClient
 					{
 						// Copies in 256-byte chunks until Read returns 0; the last zero-length
 						// Write changes nothing.
-						n = fs.Read(b, 0, 256);
+						n = fs.Read(b, 0, b.Length);
 						fw.Write(b, 0, n);
 					}
 					while (n > 0);
